@@ -1,0 +1,93 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+
+
+public class Timer : Singleton<Timer>
+{
+    private long m_GameTime;
+    public long GameTime { get { return m_GameTime; } set { m_GameTime = value; } }
+
+    long tpmeUpdateTime;
+
+    /// <summary>
+    /// The saved reset time must parse as a long, or startup throws here.
+    /// </summary>
+    protected override void Awake()
+    {
+        base.Awake();
+
+        tpmeUpdateTime = long.Parse(Saver.GetUpdateTime());
+
+        StartCoroutine(RegisterTime());
+
+    }
+
+    /// <summary>
+    /// Game time advances one unit per real second while this object runs.
+    /// </summary>
+    IEnumerator RegisterTime()
+    {
+        while (true)
+        {
+            
+            m_GameTime++;
+
+            if (m_GameTime >= tpmeUpdateTime)
+            {
+               
+                // Number of whole days already past the reset point; e.g. 90000 past gives 1, so
+                // the next reset moves 2 days (172800) forward.
+                long lod = (m_GameTime - tpmeUpdateTime) / (3600 * 24);
+
+                tpmeUpdateTime += (3600 * 24) * (lod + 1);
+
+                Saver.SetUpdateTime(tpmeUpdateTime.ToString());
+
+                // On the first login the gift time is set to the new reset point.
+                if (Saver.IsFirstTimeLogin())
+                {
+                    PlayerPrefs.SetString("IsFirstTimeLogin", m_GameTime.ToString());
+                    PlayerPrefs.SetString("GiftCanGetTime", tpmeUpdateTime.ToString());
+                }
+
+            }
+
+
+            yield return new WaitForSeconds(1);
+        }
+    }
+
+    /// <summary>
+    /// Unity passes true when the app is paused, so true is leaving and false is returning.
+    /// </summary>
+    void OnApplicationPause(bool focus)
+    {
+
+        if (focus)
+        {
+            Debug.Log("-------离开游戏   :");
+
+            AliyunLog.Instance.UserdataLog(EMLoginState.exitgame);
+        }
+        else
+        {
+            Debug.Log("----进入游戏   :");
+            AliyunLog.Instance.UserdataLog(EMLoginState.opengame);
+            //进入游戏加载上次时间
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                Debug.Log("没有网络  :");
+                // Both branches reload the same saved time, so network state does not change the
+                // result.
+                m_GameTime = Saver.GetNowTime();
+            }
+            else
+            {
+                Debug.Log("有网络  :");
+                m_GameTime = Saver.GetNowTime();
+            }
+        }
+    }
+}
