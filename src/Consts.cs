@@ -57,4 +57,5 @@ public static class Consts
 	public static string Path_Data_LevelOverview = "Data/LevelOverview/";
 	public static string Path_Data_Item = "Data/Items/";
 	public static string Path_Item_Model = "Art/Models/Items/";
+	public static string Path_Sound = "Sounds/";
 }

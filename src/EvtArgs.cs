@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Plain field bag. Fields the sender leaves unset stay at zero or Vector3.zero.
 /// </summary>
-public class EvtArgs
+public partial class EvtArgs
 {
 	public int CurrentItems;
 	public int TotalItems;

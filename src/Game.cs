@@ -28,6 +28,8 @@ public class Game : Singleton<Game>
         GameOver
     }
 
+    public enum Theme { }
+
     private int reward = 30;
 
 
@@ -490,7 +492,9 @@ public class Game : Singleton<Game>
 
     public void OnGift()
     {
-
+        Saver.UpdateCoin(500);
+        Saver.SaveCoin(DataManager.Coin);
+        UI.Instance.EventHandler("E_UpdateGolbalCoin");
     }
 
 

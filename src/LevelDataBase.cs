@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// One level asset. Map is indexed [col, row] with size Consts.Col by Consts.Row.
 /// </summary>
-public class LevelDataBase : SerializedScriptableObject
+public partial class LevelDataBase : SerializedScriptableObject
 {
     [PreviewField(55, ObjectFieldAlignment.Left), HideLabel, HorizontalGroup("Split", 55, LabelWidth = 70)]
     public Texture Icon;

@@ -125,6 +125,7 @@ public class LevelManager : Singleton<LevelManager> {
         totalItems = GridManager.Instance.GetItemNumber();
         EvtArgs evt = new EvtArgs { Level = DataManager.Level, CurrentItems = currentItems, TotalItems = totalItems };
         Singleton<UI>.Instance.EventHandler("E_UpdateLevel", evt);
+        Singleton<UI>.Instance.EventHandler("E_UpdateProgress", evt);
         Singleton<UI>.Instance.EventHandler("E_OnInGamePage");
     }
 
@@ -133,6 +134,7 @@ public class LevelManager : Singleton<LevelManager> {
         EvtArgs evt = new EvtArgs();
         evt.CurrentItems = currentItems;
         evt.TotalItems = totalItems;
+        Singleton<UI>.Instance.EventHandler("E_UpdateProgress", evt);
 
         // Equality means the level clears exactly once, on the item that reaches the total.
         if (currentItems == totalItems) {

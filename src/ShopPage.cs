@@ -203,20 +203,19 @@ public class ShopPage : MonoBehaviour
             }
         }
 
-        // Only slot indices below the container's child count are gathered, so remaining items
-        // whose IDs lie past that count never enter the random draw.
+        // The draw is over the remaining IDs of the current page only.
         List<int> slot_id  = new List<int>();
         for(int i = 0;i< container.childCount; i++)
         {
-            if (remainingItems.ContainsKey(i))
+            if (remainingItems.ContainsKey(i + currentPage * 9))
             {
-                slot_id.Add(i);
+                slot_id.Add(i + currentPage * 9);
             }
         }
 
-        // Only the flashing pick is random; when a single item remains it is unlocked straight
-        // away.
-        if (remainingItems.Count > 1)
+        // Only the flashing pick is random; when a single item remains on the page it is unlocked
+        // straight away.
+        if (slot_id.Count > 1)
         {
             Flash(slot_id,10);
         }
@@ -252,9 +251,8 @@ public class ShopPage : MonoBehaviour
         currentID = id;
 
 
-        // The slot under the highlight is taken from slotList by the id drawn from the container
-        // indices, so both lists must share the same child order.
-        slot_flash.transform.localPosition = slotList[id].transform.localPosition;
+        // The highlight goes to the drawn item's slot on the current page.
+        slot_flash.transform.localPosition = slotList[GetSlotID(id)].transform.localPosition;
 
 
 

@@ -22,7 +22,7 @@ public class UMengSdkMgr {
         Debug.Log("初始化友盟  Android YOUR_UMENG_APP_KEY");
 
         Debug.Log("UMengSdkMgr::InitSDK(): 初始化友盟");
-        Analytics.SetLogEnabled(true);
+        Umeng.Analytics.SetLogEnabled(true);
         return true;
     }
 
