@@ -113,9 +113,9 @@ public static class Host
         var from = new Vector3(540, 960, 0);
         var delta = direction == "up" ? new Vector3(0, 300, 0) : direction == "down" ? new Vector3(0, -300, 0)
             : direction == "left" ? new Vector3(-300, 0, 0) : new Vector3(300, 0, 0);
-        Input.SetMouse(from, true, true, false);
+        Input.SetMouse(from, true, false);
         EngineLoop.Frame(FrameTime);
-        Input.SetMouse(from + delta, false, false, true);
+        Input.SetMouse(from + delta, false, true);
         EngineLoop.Frame(FrameTime);
     }
 

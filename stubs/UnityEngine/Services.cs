@@ -13,34 +13,27 @@ namespace UnityEngine
     // Simulated: EngineLoop.Frame advances it.
     public static class Time
     {
-        internal static double now, unscaledNow;
+        internal static double now;
 
         public static float time
         {
             get { return (float)now; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)unscaledNow; }
-        }
-
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             now += deltaTime;
-            unscaledNow += dt;
         }
 
         internal static void Reset()
         {
-            now = unscaledNow = 0;
+            now = 0;
             deltaTime = unscaledDeltaTime = 0;
             timeScale = 1f;
         }
@@ -56,7 +49,7 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        private static bool down, held, up;
+        private static bool down, up;
 
         public static Vector3 mousePosition { get; private set; }
 
@@ -71,11 +64,6 @@ namespace UnityEngine
             return button == 0 && down;
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && held;
-        }
-
         public static bool GetMouseButtonUp(int button)
         {
             return button == 0 && up;
@@ -86,18 +74,17 @@ namespace UnityEngine
             keys.Add(key);
         }
 
-        public static void SetMouse(Vector3 position, bool down, bool held, bool up)
+        public static void SetMouse(Vector3 position, bool down, bool up)
         {
             mousePosition = position;
             Input.down = down;
-            Input.held = held;
             Input.up = up;
         }
 
         internal static void Clear()
         {
             keys.Clear();
-            down = held = up = false;
+            down = up = false;
         }
     }
 

@@ -21,31 +21,6 @@ namespace UnityEngine
             get { return new Vector2(1, 1); }
         }
 
-        public static Vector2 operator +(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x + b.x, a.y + b.y);
-        }
-
-        public static Vector2 operator -(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x - b.x, a.y - b.y);
-        }
-
-        public static Vector2 operator *(Vector2 a, float d)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
-        public static Vector2 operator /(Vector2 a, float d)
-        {
-            return new Vector2(a.x / d, a.y / d);
-        }
-
-        public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-        {
-            return a + (b - a) * t;
-        }
-
         // Both directions, as in Unity: z is dropped, or 0.
         public static implicit operator Vector3(Vector2 v)
         {
@@ -99,11 +74,6 @@ namespace UnityEngine
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
 
-        public static Vector3 operator /(Vector3 a, float d)
-        {
-            return new Vector3(a.x / d, a.y / d, a.z / d);
-        }
-
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
         {
             return a + (b - a) * t;
@@ -147,11 +117,6 @@ namespace UnityEngine
         {
             get { return new Color(1, 0, 0); }
         }
-
-        public static Color LerpUnclamped(Color a, Color b, float t)
-        {
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
     }
 
     public struct Color32
@@ -174,23 +139,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)System.Math.PI;
-
-        public static float Sin(float f)
-        {
-            return (float)System.Math.Sin(f);
-        }
-
-        public static float Cos(float f)
-        {
-            return (float)System.Math.Cos(f);
-        }
-
-        public static float Clamp01(float value)
-        {
-            return value < 0 ? 0 : value > 1 ? 1 : value;
-        }
-
         public static float Abs(float f)
         {
             return System.Math.Abs(f);
@@ -206,11 +154,6 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random rng = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
 
         // The top is excluded; an empty range gives min.
         public static int Range(int minInclusive, int maxExclusive)
