@@ -335,7 +335,7 @@ public class ShopPage : MonoBehaviour
 
     /// <summary>
     /// Buying is only offered on the page being filled: page 0 while fewer than nine are owned,
-    /// page 1 afterwards.
+    /// page 1 afterwards until every item is owned.
     /// </summary>
     void CheckIsCurrentTab()
     {
@@ -353,7 +353,7 @@ public class ShopPage : MonoBehaviour
             }
         }else
         {
-            if (currentPage == 1)
+            if (currentPage == 1 && Saver.GetItem().Count < Singleton<Game>.Instance.itemList.Count)
             {
                 transform.Find("Mainboard/Price").gameObject.SetActive(true);
                 transform.Find("Mainboard/btn_buy").gameObject.SetActive(true);
