@@ -90,7 +90,7 @@ public static class Host
                 continue;
             }
             var trigger = button.GetComponent<EventTrigger>();
-            var data = new PointerEventData(null);
+            var data = new PointerEventData();
             trigger.OnPointerDown(data);
             EngineLoop.Frame(FrameTime);
             trigger.OnPointerUp(data);

@@ -73,15 +73,8 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : MonoBehaviour
-    {
-    }
-
     public class PointerEventData
     {
-        public PointerEventData(EventSystem eventSystem)
-        {
-        }
     }
 
     // The host calls these when the pointer presses, releases, clicks or leaves the object.
