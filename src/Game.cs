@@ -125,9 +125,8 @@ public class Game : Singleton<Game>
     void Normal_Exit()
     {
 
-        // The logged time is the remainder after whole minutes, rounded. For example, 75.4 s gives
-        // 15 and 59.6 s gives 60.
-        seconds = Mathf.RoundToInt(timer % 60);
+        // The logged time is the whole time in seconds, rounded. For example, 75.4 s gives 75.
+        seconds = Mathf.RoundToInt(timer);
 
         moveCounter = player.MoveCounter;
         player.MoveCounter = 0;

@@ -175,6 +175,8 @@ public class Grid : MonoBehaviour
     {
         isContainsDeco = true;
 
+        // A shrink still running from ClearDeco would hide the new decoration when it ends.
+        DOTween.Kill(deco);
         deco.localScale = Vector3.zero;
         // Pops in squashed, then swings between squash and stretch forever; only ClearDeco stops
         // it.

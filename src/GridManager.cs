@@ -58,8 +58,8 @@ public class GridManager : Singleton<GridManager> {
     }
 
     public Grid GetGrid(int r, int c) {
-        // Negative indices return null.
-        if (r < 0 || r > row || c < 0 || c > col) {
+        // Indices outside the board return null.
+        if (r < 0 || r >= row || c < 0 || c >= col) {
             Debug.Log("This grid is empty");
             return null;
         }
@@ -150,7 +150,7 @@ public class GridManager : Singleton<GridManager> {
         List<Grid> path = new List<Grid>();
         switch (dir) {
             case Direction.Up:
-                while (!GetGrid(r - 1, c).IsBlock) {
+                while (GetGrid(r - 1, c) != null && !GetGrid(r - 1, c).IsBlock) {
                     path.Add(GetGrid(r - 1, c));
                     r--;
                 }
@@ -158,21 +158,21 @@ public class GridManager : Singleton<GridManager> {
                 return path;
 
             case Direction.Down:
-                while (!GetGrid(r + 1, c).IsBlock) {
+                while (GetGrid(r + 1, c) != null && !GetGrid(r + 1, c).IsBlock) {
                     path.Add(GetGrid(r + 1, c));
                     r++;
                 }
                 return path;
 
             case Direction.Right:
-                while (!GetGrid(r, c + 1).IsBlock) {
+                while (GetGrid(r, c + 1) != null && !GetGrid(r, c + 1).IsBlock) {
                     path.Add(GetGrid(r, c + 1));
                     c++;
                 }
                 return path;
 
             case Direction.Left:
-                while (!GetGrid(r, c - 1).IsBlock) {
+                while (GetGrid(r, c - 1) != null && !GetGrid(r, c - 1).IsBlock) {
                     path.Add(GetGrid(r, c - 1));
                     c--;
                 }

@@ -115,8 +115,8 @@ public class LevelManager : Singleton<LevelManager> {
         }
         GridManager.Instance.SetTheme(itemID);
 
-        player.Init(level.StartCol, level.StartRow);
-        Grid g1 = GridManager.Instance.GetGrid(level.StartCol, level.StartRow);
+        player.Init(level.StartRow, level.StartCol);
+        Grid g1 = GridManager.Instance.GetGrid(level.StartRow, level.StartCol);
         // The start cell must be flagged before GetItemNumber runs, because that count skips the
         // start point.
         g1.IsStartPoint = true;

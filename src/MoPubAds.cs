@@ -99,10 +99,10 @@ public class MoPubAds
         strADLocation = localtion;
         isRewarded = false;
 
-        MoPubAndroid.ShowRewardedVideo(strRewardVideo[0]);
         if (MoPubAndroid.HasRewardedVideo(strRewardVideo[0]))
         {
             Debug.Log("MoPubSdkMgr::ShowRewardedVideo(): 有激励视频");
+            MoPubAndroid.ShowRewardedVideo(strRewardVideo[0]);
         }
         else
         {
@@ -134,7 +134,6 @@ public class MoPubAds
     private void MoPubManager_OnRewardedVideoShownEvent(string obj)
     {
         Debug.Log("-------------video播放完");
-        Game.Instance.VideoOver(strADLocation);
     }
 
     private void MoPubManager_OnRewardedVideoClickedEvent(string obj)
@@ -152,6 +151,7 @@ public class MoPubAds
         Debug.Log("-------------video奖励 adUnitId:   :" + arg1 + " label: " + arg2 + " amount: " + arg3);
         // Read when the video closes to choose between granting the reward and skipping.
         isRewarded = true;
+        Game.Instance.VideoOver(strADLocation);
     }
 
     private void MoPubManager_OnRewardedVideoClosedEvent(string obj) {

@@ -113,7 +113,7 @@ public class Player :Singleton<Player>
 
     /// <summary>
     /// Each landed tile loses its item and bumps before the next hop; the state returns to Wait
-    /// only after the last tile.
+    /// only after the last tile, unless a pause or hide came during the slide.
     /// </summary>
     void EndMove()
     {
@@ -127,7 +127,10 @@ public class Player :Singleton<Player>
 
         if (moviableGrid.Count <= 0)
         {
-            fsm.ChangeState(States.Wait);
+            if (fsm.State == States.Moving)
+            {
+                fsm.ChangeState(States.Wait);
+            }
             PlayAnimation("hit");
             return;
         }
@@ -141,7 +144,8 @@ public class Player :Singleton<Player>
     }
     public void Resume()
     {
-        fsm.ChangeState(States.Wait);
+        // A slide that the pause stopped goes on, and only its end opens input again.
+        fsm.ChangeState(moviableGrid != null && moviableGrid.Count > 0 ? States.Moving : States.Wait);
     }
 
     void PlayAnimation(string id)

@@ -82,8 +82,8 @@ public class ShopPage : MonoBehaviour
 
         unlockedItem = Saver.GetItem();
 
-        // This marks owned slots by global ID, and OnTab right after redraws every slot by page
-        // count.
+        // This marks owned slots by global ID, and OnTab right after redraws every slot for its
+        // page.
         for(int i=0;i< container.childCount;i++)
         {
             if (unlockedItem.ContainsKey(i))
@@ -131,9 +131,14 @@ public class ShopPage : MonoBehaviour
     {
         var unit = Singleton<Game>.Instance.itemList;
         var hasUnlockedItems = new Dictionary<int, string>();
-        // The number already owned is used as the next ID, so unlocking in order relies on IDs
-        // being handed out from 0 without gaps.
-        var count = Saver.GetItem().Count;
+        // The next ID is the lowest one not owned yet, so a gap left by a random unlock is filled
+        // first.
+        var owned = Saver.GetItem();
+        var count = 0;
+        while (owned.ContainsKey(count))
+        {
+            count++;
+        }
         Unlock(count);
 
     }
@@ -386,14 +391,13 @@ public class ShopPage : MonoBehaviour
 
         var totalDB = new Dictionary<int, string>();
 
-        // Slots are lit by count alone, so e.g. 12 owned on tab 1 shows the first three slots as
-        // owned.
-        int count = Saver.GetItem().Count - tabID * 9;
+        // Slots are lit by the IDs owned on this tab, e.g. ID 12 lights slot 3 on tab 1.
+        var owned = Saver.GetItem();
 
 
         for (int i = 0; i < container.childCount; i++)
         {
-            if ( i < count)
+            if (owned.ContainsKey(i + tabID * 9))
             {
                 container.GetChild(i).Find("item").gameObject.SetActive(true);
                 container.GetChild(i).Find("question").gameObject.SetActive(false);

@@ -55,7 +55,7 @@ public class Timer : Singleton<Timer>
             }
 
 
-            yield return new WaitForSeconds(1);
+            yield return new WaitForSecondsRealtime(1);
         }
     }
 

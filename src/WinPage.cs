@@ -214,6 +214,7 @@ public class WinPage : BaseUI
 		// This throws if the "GiftCanGetTime" pref is missing or not a number.
 		giftCanGetTime = long.Parse(PlayerPrefs.GetString("GiftCanGetTime"));
 		IsShowGift = true;
+		IsCanGet = false;
 	}
 	private void GetGift()
     {
@@ -230,8 +231,7 @@ public class WinPage : BaseUI
 	/// </summary>
 	private void Update()
 	{
-		// IsCanGet is never reset here, so after the first unlock later gift popups skip the
-		// countdown.
+		// OnGift clears IsCanGet, so each gift popup wires its own button again.
 		if(IsShowGift && !IsCanGet)
         {
 			if(Singleton<Timer>.Instance.GameTime >= giftCanGetTime)

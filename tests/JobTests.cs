@@ -73,6 +73,8 @@ public class JobTests : GameTest
         Assert.Contains("texts: [LEVEL COMPLETED] [CLAIM] [x7] [CLAIM] [x35]", screen);
         Assert.Matches(@"logtype:levellog\|thislevelid:1\|levelstate:win\|usetime:\d+\|movecount:3\|", Printed);
         Assert.Contains("[umeng] FinishLevel 1", Printed);
+        Run("swipe up");
+        Assert.Equal((8, 6), (Player.Instance.row, Player.Instance.col));
         NoErrors();
     }
 
@@ -108,6 +110,7 @@ public class JobTests : GameTest
         {
             Assert.Contains("adlocaltion:freefivecoin|adstate:" + state + "|", Printed);
         }
+        Assert.DoesNotContain("adstate:adsloading|", Printed);
         NoErrors();
     }
 
@@ -139,6 +142,17 @@ public class JobTests : GameTest
         Assert.DoesNotContain("btn_resume", screen);
         Assert.Equal((1f, 1f), (Time.timeScale, Sound.Instance.BgVolume));
         Assert.Contains("[2/6]", screen);
+
+        // A pause during a slide holds it; after resume the slide ends before a swipe is taken (the
+        // pause has handed the moves so far to the level log).
+        Run("swipe down");
+        Host.Swipe("up");
+        Host.Click("btn_pause");
+        EngineLoop.Run(1, Host.FrameTime);
+        Host.Click("btn_resume");
+        Host.Swipe("up");
+        EngineLoop.Run(1, Host.FrameTime);
+        Assert.Equal((6, 4, 0), (Player.Instance.row, Player.Instance.col, Player.Instance.MoveCounter));
         NoErrors();
     }
 
@@ -235,6 +249,9 @@ public class JobTests : GameTest
         Assert.Contains("btn_buy(off)", screen);
         Assert.Equal(new[] { true, false }, new[] { Lit(0), Lit(1) });
         Assert.Equal(Game.Instance.itemList[0].Name, cameras.GetChild(0).Find("Container/item").GetComponent<MeshFilter>().mesh.name);
+        Saver.SaveItem(new Dictionary<int, string> { [0] = "apple", [5] = "item5" });
+        Run("click tab_1", "click tab_0");
+        Assert.Equal(new[] { 0, 5 }, Enumerable.Range(0, 9).Where(Lit));
         NoErrors();
     }
 
@@ -287,6 +304,9 @@ public class JobTests : GameTest
         Assert.Contains("btn_ok ", screen);
         Run("click btn_ok");
         Assert.Equal((500, 500, "500"), (DataManager.Coin, Saver.GetCoin(), UI.Instance.globalPage.coin.text));
+        screen = Run("click btn_share", "click btn_close_popup", "click btn_gift", "click btn_ok");
+        Assert.DoesNotContain("[device] Share(", Printed);
+        Assert.Contains("[新手礼包]", screen);
         NoErrors();
     }
 
@@ -426,6 +446,11 @@ public class JobTests : GameTest
         Assert.Equal((0, 0, "0"), (Saver.GetCoin(), DataManager.Coin, UI.Instance.globalPage.coin.text));
         Assert.Contains("propstype:useprops|propscategory:coin|usenumber:300|", Printed);
         Assert.Equal(Game.Instance.itemList[2].Name, DataManager.forceItem);
+        Saver.SaveItem(new Dictionary<int, string> { [0] = "apple", [2] = "item2" });
+        Saver.SaveCoin(DataManager.Coin = 300);
+        UI.Instance.shopPage.UnlockByOrder();
+        Assert.Equal(new[] { 0, 1, 2 }, Saver.GetItem().Keys.OrderBy(k => k));
+        Assert.Equal(0, Saver.GetCoin());
         NoErrors();
     }
 

@@ -20,6 +20,9 @@ public class RuleTests : GameTest
         Assert.Equal("7,6 8,6", Slide(Direction.Down, 6, 6));
         Assert.Equal("6,5 6,4", Slide(Direction.Left, 6, 6));
         Assert.Null(GridManager.Instance.GetGrid(-1, 0));
+        Assert.Null(GridManager.Instance.GetGrid(Consts.Row, 0));
+        Assert.Null(GridManager.Instance.GetGrid(0, Consts.Col));
+        Assert.Equal(("15,0", "0,9"), (Slide(Direction.Down, 14, 0), Slide(Direction.Right, 0, 8)));
     }
 
     [Fact]
@@ -223,7 +226,7 @@ public class RuleTests : GameTest
         {
             var level = Resources.Load<LevelDataBase>(Consts.Path_Data_Level + "Level" + n.ToString("000"));
             Assert.Contains("[LEVEL " + n + "]", Host.Screen());
-            Assert.Equal((level.StartCol, level.StartRow), (Player.Instance.row, Player.Instance.col));
+            Assert.Equal((level.StartRow, level.StartCol), (Player.Instance.row, Player.Instance.col));
             for (int cell = 0; cell < Consts.Row * Consts.Col; cell++)
             {
                 int row = cell / Consts.Col, col = cell % Consts.Col;

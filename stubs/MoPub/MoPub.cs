@@ -105,10 +105,10 @@ public static class MoPubAndroid
         });
     }
 
-    // Shown, reward and close each come on a later frame; the video is used up when it closes.
+    // The video is used up as it starts; shown, reward and close each come on a later frame.
     public static void ShowRewardedVideo(string adUnitId)
     {
-        if (!HasRewardedVideo(adUnitId))
+        if (!readyVideos.Remove(adUnitId))
         {
             Console.WriteLine("[ads] no rewarded video ready");
             return;
@@ -116,11 +116,7 @@ public static class MoPubAndroid
         Console.WriteLine("[ads] rewarded video plays");
         MoPubLater.Add(() => MoPubManager.RewardedVideoShown(adUnitId));
         MoPubLater.Add(() => MoPubManager.RewardedVideoReceivedReward(adUnitId, "reward", 1));
-        MoPubLater.Add(() =>
-        {
-            readyVideos.Remove(adUnitId);
-            MoPubManager.RewardedVideoClosed(adUnitId);
-        });
+        MoPubLater.Add(() => MoPubManager.RewardedVideoClosed(adUnitId));
     }
 
     internal static void Clear()

@@ -25,6 +25,11 @@ namespace MonsterLove.StateMachine
             return fsm;
         }
 
+        public T State
+        {
+            get { return state; }
+        }
+
         public void ChangeState(T next)
         {
             if (hasState)

@@ -48,7 +48,7 @@ namespace UnityEngine
             Tick(all, "Update");
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (!co.done && frame >= co.wakeFrame && Time.now >= co.wakeTime)
+                if (!co.done && frame >= co.wakeFrame && Time.now >= co.wakeTime && Time.realNow >= co.realWakeTime)
                 {
                     Step(co);
                 }
@@ -260,7 +260,8 @@ namespace UnityEngine
             return co;
         }
 
-        // Runs to the next yield: null waits a frame, WaitForSeconds game time, an IEnumerator nests.
+        // Runs to the next yield: null waits a frame, WaitForSeconds game time, WaitForSecondsRealtime
+        // unscaled time, an IEnumerator nests.
         private static void Step(Coroutine co)
         {
             while (co.stack.Count > 0)
@@ -289,6 +290,7 @@ namespace UnityEngine
                 }
                 co.wakeFrame = frame + 1;
                 co.wakeTime = top.Current is WaitForSeconds w ? Time.now + w.seconds : 0;
+                co.realWakeTime = top.Current is WaitForSecondsRealtime r ? Time.realNow + r.seconds : 0;
                 return;
             }
             co.done = true;

@@ -229,6 +229,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal int wakeFrame;
         internal double wakeTime;
+        internal double realWakeTime;
         internal bool done;
     }
 
@@ -238,6 +239,17 @@ namespace UnityEngine
         internal readonly float seconds;
 
         public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    // Waits in unscaled time: it runs on while timeScale is 0.
+    public sealed class WaitForSecondsRealtime
+    {
+        internal readonly float seconds;
+
+        public WaitForSecondsRealtime(float seconds)
         {
             this.seconds = seconds;
         }

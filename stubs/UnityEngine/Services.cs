@@ -14,6 +14,7 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;
+        internal static double realNow;
 
         public static float time
         {
@@ -29,11 +30,12 @@ namespace UnityEngine
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             now += deltaTime;
+            realNow += dt;
         }
 
         internal static void Reset()
         {
-            now = 0;
+            now = realNow = 0;
             deltaTime = unscaledDeltaTime = 0;
             timeScale = 1f;
         }
