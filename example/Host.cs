@@ -145,7 +145,7 @@ public static class Host
             }
         }
         sb.Append("\n");
-        var grids = GridManager.Instance.girdList;
+        var grids = GridManager.Instance.gridList;
         if (GridManager.Instance.activeGridList.Count == 0)
         {
             return sb.ToString();

@@ -269,7 +269,7 @@ public class Game : Singleton<Game>
     /// <summary>
     /// 消耗钻石
     /// </summary>
-    public void LogComsumeCoin(int amount)
+    public void LogConsumeCoin(int amount)
     {
 
         Debug.Log("消耗金币:" + amount);
@@ -281,7 +281,7 @@ public class Game : Singleton<Game>
 
     /// <summary>
     /// This is only set by LogUnlock, so it stays 0 until the first unlock in this session.
-    /// LogComsumeCoin then reports it plus one.
+    /// LogConsumeCoin then reports it plus one.
     /// </summary>
     int totalItem;
     /// <summary>

@@ -8,7 +8,7 @@ using UnityEngine;
 public class Grid : MonoBehaviour
 {
     public Sprite grid00, grid01;  
-    private string itmeID = "";
+    private string itemID = "";
     private float resetGridDur = 0.2f;
 
     [SerializeField] private int row;
@@ -131,8 +131,8 @@ public class Grid : MonoBehaviour
     /// </summary>
     public void SetTheme(float delay,string _itemID)
     {
-        itmeID = _itemID;
-        string path = Consts.Path_Item_Model + itmeID;
+        itemID = _itemID;
+        string path = Consts.Path_Item_Model + itemID;
         item.GetComponent<MeshFilter>().mesh = Resources.Load<Mesh>(path);
 
         // Any old decoration is cleared so decoration is rolled afresh for the new theme.
@@ -144,17 +144,17 @@ public class Grid : MonoBehaviour
 
         DOVirtual.DelayedCall(delay, () => {
             OnBump(0.1f);
-            block.GetComponent<Renderer>().material = Resources.Load<Material>(Consts.Path_Material + "outer_" + itmeID);
+            block.GetComponent<Renderer>().material = Resources.Load<Material>(Consts.Path_Material + "outer_" + itemID);
             if (isActive)
             {
-                SetMat(itmeID);
+                SetMat(itemID);
             }
             else
             {
                 // Inactive tiles get a decoration about 15% of the time.
                 if (Random.value > 0.85f)
                 {
-                    SetDeco(itmeID);
+                    SetDeco(itemID);
                 }
             }
         });
@@ -352,7 +352,7 @@ public class Grid : MonoBehaviour
 
         IsContainsItem = false;
         item.gameObject.SetActive(false);
-        Singleton<VFXManager>.Instance.PlayVFX(itmeID, transform); // Hiệu ứng vỡ đi
+        Singleton<VFXManager>.Instance.PlayVFX(itemID, transform); // Hiệu ứng vỡ đi
         // The upper bound 4 is excluded for ints, so this picks hit_00 to hit_03.
         Singleton<Sound>.Instance.PlayEffect("hit_0" + Random.Range(0, 4));
         // Kill the wobble and level the item so a later ShowObject starts from rest.

@@ -7,14 +7,14 @@ using DG.Tweening;
 /// </summary>
 public class GridManager : Singleton<GridManager> {
     /// <summary>
-    /// Grids are stored as girdList[row][col]. Rows run toward negative z and columns toward
+    /// Grids are stored as gridList[row][col]. Rows run toward negative z and columns toward
     /// positive x.
     /// </summary>
     private int row = Consts.Row; 
     private int col = Consts.Col;
     public GameObject gridObject;
 
-    [SerializeField] public List<List<Grid>> girdList;
+    [SerializeField] public List<List<Grid>> gridList;
     public List<Grid> activeGridList;   // no empty place grids
 
     private float cellSize;
@@ -31,7 +31,7 @@ public class GridManager : Singleton<GridManager> {
         offsetX = cellSize * col / 2 - cellSize / 2 + padding;      // distance between center of grids and center(0, 0)
         offsetZ = cellSize * row / 2 - cellSize / 2 + padding;
 
-        girdList = new List<List<Grid>>();
+        gridList = new List<List<Grid>>();
         for (int i = 0; i < row; i++) {
             List<Grid> gs = new List<Grid>();
             for (int j = 0; j < col; j++) {
@@ -47,14 +47,14 @@ public class GridManager : Singleton<GridManager> {
                 // blocks.
                 go.transform.Find("block").gameObject.SetActive(true);
             }
-            girdList.Add(gs);
+            gridList.Add(gs);
         }
 
         CreateBorder();
     }
 
     public List<Grid> GetGridInRow(int r) {
-        return girdList[r];
+        return gridList[r];
     }
 
     public Grid GetGrid(int r, int c) {
@@ -64,7 +64,7 @@ public class GridManager : Singleton<GridManager> {
             return null;
         }
 
-        return girdList[r][c];
+        return gridList[r][c];
     }
 
     /// <summary>
@@ -213,7 +213,7 @@ public class GridManager : Singleton<GridManager> {
     /// <summary>
     /// Show Coins
     /// </summary>
-    public float ShowGoins() {
+    public float ShowCoins() {
         var gs = GetCoinGrids();
 
         float duration = 1f;
@@ -234,7 +234,7 @@ public class GridManager : Singleton<GridManager> {
         var gs = GetCoinGrids();
 
         float duration = 1f;
-        // Same 1s spread as ShowGoins. The value is passed to each grid.
+        // Same 1s spread as ShowCoins. The value is passed to each grid.
         float sameTime = 1f / gs.Count;
 
         for (int i = 0; i < gs.Count; i++) {

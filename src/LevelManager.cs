@@ -158,7 +158,7 @@ public class LevelManager : Singleton<LevelManager> {
         Singleton<VFXManager>.Instance.PlayVFX("win", player.transform);
         player.Hide();
         // The win page waits until the coin reveal has finished.
-        float delay = GridManager.Instance.ShowGoins();
+        float delay = GridManager.Instance.ShowCoins();
         Singleton<UI>.Instance.EventHandler("E_LevelClear");
         DOVirtual.DelayedCall(delay,
             () => {

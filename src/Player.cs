@@ -11,7 +11,7 @@ public class Player :Singleton<Player>
     public int col;
 
     [SerializeField]
-    private List<Grid> moviableGrid;
+    private List<Grid> movableGrid;
 
     private Transform mesh;
     private Animator animator;
@@ -86,10 +86,10 @@ public class Player :Singleton<Player>
     /// </summary>
     void Move(Direction dir)
     {
-        moviableGrid = new List<Grid>();
-        moviableGrid = GridManager.Instance.GetMovableGrids(dir, row, col);
+        movableGrid = new List<Grid>();
+        movableGrid = GridManager.Instance.GetMovableGrids(dir, row, col);
 
-        if (moviableGrid.Count <= 0)
+        if (movableGrid.Count <= 0)
         {
             Debug.Log("can't move");
             Face(dir);
@@ -105,7 +105,7 @@ public class Player :Singleton<Player>
         PlayAnimation("move");
         // The slide goes one tile per 0.1 s tween, chained through EndMove, so a 4-tile path takes
         // about 0.4 s.
-        transform.DOMove(moviableGrid[0].transform.position, 0.1f).SetEase(Ease.Linear).OnComplete(EndMove);
+        transform.DOMove(movableGrid[0].transform.position, 0.1f).SetEase(Ease.Linear).OnComplete(EndMove);
         // Counts one per swipe that moves, not per tile passed.
         moveCounter++;
     }
@@ -118,14 +118,14 @@ public class Player :Singleton<Player>
     void EndMove()
     {
 
-        var g = moviableGrid[0];
+        var g = movableGrid[0];
         g.OnRemoveItem();
         g.OnBump();
         row = g.Row;
         col = g.Col;
-        moviableGrid.Remove(g);
+        movableGrid.Remove(g);
 
-        if (moviableGrid.Count <= 0)
+        if (movableGrid.Count <= 0)
         {
             if (fsm.State == States.Moving)
             {
@@ -135,7 +135,7 @@ public class Player :Singleton<Player>
             return;
         }
 
-        transform.DOMove(moviableGrid[0].transform.position, 0.1f).SetEase(Ease.Linear).OnComplete(EndMove);
+        transform.DOMove(movableGrid[0].transform.position, 0.1f).SetEase(Ease.Linear).OnComplete(EndMove);
     }
 
     public void Pause()
@@ -145,7 +145,7 @@ public class Player :Singleton<Player>
     public void Resume()
     {
         // A slide that the pause stopped goes on, and only its end opens input again.
-        fsm.ChangeState(moviableGrid != null && moviableGrid.Count > 0 ? States.Moving : States.Wait);
+        fsm.ChangeState(movableGrid != null && movableGrid.Count > 0 ? States.Moving : States.Wait);
     }
 
     void PlayAnimation(string id)

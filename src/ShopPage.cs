@@ -379,7 +379,7 @@ public class ShopPage : MonoBehaviour
         DataManager.Coin = newAmount;
         Singleton<UI>.Instance.globalPage.UpdateCoin(0);
 
-        Singleton<Game>.Instance.LogComsumeCoin(price);
+        Singleton<Game>.Instance.LogConsumeCoin(price);
     }
 
     public void OnTab(int tabID)

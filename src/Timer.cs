@@ -9,7 +9,7 @@ public class Timer : Singleton<Timer>
     private long m_GameTime;
     public long GameTime { get { return m_GameTime; } set { m_GameTime = value; } }
 
-    long tpmeUpdateTime;
+    long updateTime;
 
     /// <summary>
     /// The saved reset time must parse as a long, or startup throws here.
@@ -18,7 +18,7 @@ public class Timer : Singleton<Timer>
     {
         base.Awake();
 
-        tpmeUpdateTime = long.Parse(Saver.GetUpdateTime());
+        updateTime = long.Parse(Saver.GetUpdateTime());
 
         StartCoroutine(RegisterTime());
 
@@ -34,22 +34,22 @@ public class Timer : Singleton<Timer>
             
             m_GameTime++;
 
-            if (m_GameTime >= tpmeUpdateTime)
+            if (m_GameTime >= updateTime)
             {
                
                 // Number of whole days already past the reset point; e.g. 90000 past gives 1, so
                 // the next reset moves 2 days (172800) forward.
-                long lod = (m_GameTime - tpmeUpdateTime) / (3600 * 24);
+                long lod = (m_GameTime - updateTime) / (3600 * 24);
 
-                tpmeUpdateTime += (3600 * 24) * (lod + 1);
+                updateTime += (3600 * 24) * (lod + 1);
 
-                Saver.SetUpdateTime(tpmeUpdateTime.ToString());
+                Saver.SetUpdateTime(updateTime.ToString());
 
                 // On the first login the gift time is set to the new reset point.
                 if (Saver.IsFirstTimeLogin())
                 {
                     PlayerPrefs.SetString("IsFirstTimeLogin", m_GameTime.ToString());
-                    PlayerPrefs.SetString("GiftCanGetTime", tpmeUpdateTime.ToString());
+                    PlayerPrefs.SetString("GiftCanGetTime", updateTime.ToString());
                 }
 
             }

@@ -43,7 +43,7 @@ public class UIBase : MonoBehaviour
 
     #region UI动画方法
     private float showPannelTime = 0.2f;
-    private float hidePannelTIme = 0.2f;
+    private float hidePannelTime = 0.2f;
     public void ShowPannel(Transform t)
     {
         // OutBack overshoots slightly before settling at full size; InBack below pulls back before
@@ -52,7 +52,7 @@ public class UIBase : MonoBehaviour
     }
     public void HidePannel(Transform t)
     {
-        t.DOScale(Vector2.zero, hidePannelTIme).SetEase(Ease.InBack);
+        t.DOScale(Vector2.zero, hidePannelTime).SetEase(Ease.InBack);
     }
     #endregion
 }

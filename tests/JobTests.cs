@@ -18,8 +18,8 @@ public class JobTests : GameTest
         Launch();
         Assert.Equal(18, Game.Instance.itemList.Count);
         Assert.Equal(new[] { 0 }, Saver.GetItem().Keys);
-        Assert.Equal(16, GridManager.Instance.girdList.Count);
-        Assert.All(GridManager.Instance.girdList, row => Assert.Equal(10, row.Count));
+        Assert.Equal(16, GridManager.Instance.gridList.Count);
+        Assert.All(GridManager.Instance.gridList, row => Assert.Equal(10, row.Count));
         var scene = (IEnumerable<Component>)typeof(EngineLoop).GetField("components", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
         Assert.Equal(148, scene.OfType<Grid>().Count(g => g.transform.Find("border").gameObject.activeSelf));
         Assert.Equal("LEVEL", Localization.Instance.Llevel);
@@ -502,7 +502,7 @@ public class JobTests : GameTest
 
         ItemCamera.Instance.UpdateItem(3);
         Assert.Equal("3", ItemCamera.Instance.item.GetComponent<MeshFilter>().mesh.name);
-        new GameObject("utilities").AddComponent<Utilities>().DrawLineBetweenTowPoints(Vector2.zero, Vector2.one);
+        new GameObject("utilities").AddComponent<Utilities>().DrawLineBetweenTwoPoints(Vector2.zero, Vector2.one);
         Assert.Contains("[debug] line (0.00, 0.00, 0.00) to (1.00, 1.00, 0.00) for 0.2 s", Printed);
         var analytics = new GameObject("analytics").AddComponent<Analytics>();
         analytics.UpdateLevel(5);
