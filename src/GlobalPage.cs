@@ -40,14 +40,14 @@ public class GlobalPage :  MonoBehaviour
         // viewport 0.75 across a width of 1080 gives 270.
         var csSizeData = c.GetComponent<RectTransform>();
         var viewPortPoint = Camera.main.WorldToViewportPoint(position);
-        Vector2 width = new Vector2(
+        Vector2 anchoredPosition = new Vector2(
             viewPortPoint.x * csSizeData.sizeDelta.x - csSizeData.sizeDelta.x * 0.5f,
             viewPortPoint.y * csSizeData.sizeDelta.y - csSizeData.sizeDelta.y * 0.5f);
 
         var go = Instantiate(Resources.Load(Consts.Path_Prefab + "FloatingNum")) as GameObject;
         go.transform.SetParent(transform);
         var rt = go.transform.GetComponent<RectTransform>();
-        rt.anchoredPosition = width;
+        rt.anchoredPosition = anchoredPosition;
         go.transform.localScale = Vector2.zero;
         // The text rises 50 units over 1 s while the sequence scales in for 0.5 s then fades for
         // 0.5 s, matching the 1 s destroy.

@@ -193,15 +193,15 @@ public class ShopPage : MonoBehaviour
     {
         mainboard.Find("btn_buy").gameObject.SetActive(false);
         mainboard.Find("btn_close").gameObject.SetActive(false);
-        var unit = Singleton<Game>.Instance.itemList;
+        var itemList = Singleton<Game>.Instance.itemList;
         var remainingItems = new Dictionary<int, string>();
         var hasUnlockedItems = new Dictionary<int, string>();
         hasUnlockedItems = Saver.GetItem();
 
-        for (int i = 0;i < unit.Count;i++)
+        for (int i = 0;i < itemList.Count;i++)
         {
 
-            var item = unit[i];
+            var item = itemList[i];
             if (!hasUnlockedItems.ContainsKey(item.ID))
             {
                 remainingItems.Add(item.ID, item.name);
@@ -209,25 +209,25 @@ public class ShopPage : MonoBehaviour
         }
 
         // The draw is over the remaining IDs of the current page only.
-        List<int> slot_id  = new List<int>();
+        List<int> remainingID  = new List<int>();
         for(int i = 0;i< container.childCount; i++)
         {
             if (remainingItems.ContainsKey(i + currentPage * 9))
             {
-                slot_id.Add(i + currentPage * 9);
+                remainingID.Add(i + currentPage * 9);
             }
         }
 
         // Only the flashing pick is random; when a single item remains on the page it is unlocked
         // straight away.
-        if (slot_id.Count > 1)
+        if (remainingID.Count > 1)
         {
-            Flash(slot_id,10);
+            Flash(remainingID,10);
         }
         else
         {
             // Range with ints excludes the upper bound, so with one slot this reads index 0.
-            Unlock(slot_id[UnityEngine.Random.Range(0, slot_id.Count-1)]);
+            Unlock(remainingID[UnityEngine.Random.Range(0, remainingID.Count-1)]);
         }
 
         

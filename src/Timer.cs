@@ -39,9 +39,9 @@ public class Timer : Singleton<Timer>
                
                 // Number of whole days already past the reset point; e.g. 90000 past gives 1, so
                 // the next reset moves 2 days (172800) forward.
-                long lod = (m_GameTime - updateTime) / (3600 * 24);
+                long daysPast = (m_GameTime - updateTime) / (3600 * 24);
 
-                updateTime += (3600 * 24) * (lod + 1);
+                updateTime += (3600 * 24) * (daysPast + 1);
 
                 Saver.SetUpdateTime(updateTime.ToString());
 
@@ -62,10 +62,10 @@ public class Timer : Singleton<Timer>
     /// <summary>
     /// Unity passes true when the app is paused, so true is leaving and false is returning.
     /// </summary>
-    void OnApplicationPause(bool focus)
+    void OnApplicationPause(bool pauseStatus)
     {
 
-        if (focus)
+        if (pauseStatus)
         {
             Debug.Log("-------离开游戏   :");
 
