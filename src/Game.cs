@@ -242,10 +242,7 @@ public class Game : Singleton<Game>
     /// <returns></returns>
     int GetUnlockedItems()
     {
-        Dictionary<int, string> dic = new Dictionary<int, string>();
-        dic = Saver.GetItem();
-
-        return dic.Count;
+        return Saver.GetItem().Count;
     }
 
     /// <summary>
@@ -304,10 +301,9 @@ public class Game : Singleton<Game>
     {
         // The amount argument is ignored; the level's item total from LevelManager is logged
         // instead.
-        int amount1 = CurrentLevelCoins();
         AliyunLog.Instance.PropLog(EMPropsType.getprops,
                                                 EMPropsGetLocaltion.levegain,
-                                                amount1, 0);
+                                                CurrentLevelCoins(), 0);
     }
 
     /// <summary>
@@ -317,11 +313,9 @@ public class Game : Singleton<Game>
     public void LogADBonus(int mul)
     {
         // For example, with 12 items and mul 5, the log records 60.
-        int amount1 = CurrentLevelCoins() * mul;
-
         AliyunLog.Instance.PropLog(EMPropsType.getprops,
                                              EMPropsGetLocaltion.freefivecoin,
-                                             amount1, 0);
+                                             CurrentLevelCoins() * mul, 0);
 
     }
 

@@ -107,9 +107,8 @@ public class GridManager : Singleton<GridManager> {
     }
     private void SetSingleGridTheme(float delay, int r, int c, string itemID)
     {
-        string itemid = itemID;
         Grid grid = GetGrid(r, c);
-        grid.SetTheme(delay, itemid);
+        grid.SetTheme(delay, itemID);
     }
     /// <summary>
     /// Reveals the whole bounding rectangle and staggers it outward from the middle in both

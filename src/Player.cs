@@ -86,7 +86,6 @@ public class Player :Singleton<Player>
     /// </summary>
     void Move(Direction dir)
     {
-        movableGrid = new List<Grid>();
         movableGrid = GridManager.Instance.GetMovableGrids(dir, row, col);
 
         if (movableGrid.Count <= 0)

@@ -99,7 +99,7 @@ public static class Saver
     public static int GetNowTime()
     {
         // Giây hiện tại
-        return int.Parse(Convert.ToInt64((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds).ToString());
+        return Convert.ToInt32((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds);
     }
 
     // Lần cuối cung update

@@ -55,7 +55,7 @@ public class ShopPage : MonoBehaviour
 
 
         
-        Dictionary<int, string> unlockedItem = new Dictionary<int, string>();
+        Dictionary<int, string> unlockedItem;
 
         foreach(Transform item in container)
         {
@@ -129,8 +129,6 @@ public class ShopPage : MonoBehaviour
 
     public void UnlockByOrder()
     {
-        var unit = Singleton<Game>.Instance.itemList;
-        var hasUnlockedItems = new Dictionary<int, string>();
         // The next ID is the lowest one not owned yet, so a gap left by a random unlock is filled
         // first.
         var owned = Saver.GetItem();
@@ -195,8 +193,7 @@ public class ShopPage : MonoBehaviour
         mainboard.Find("btn_close").gameObject.SetActive(false);
         var itemList = Singleton<Game>.Instance.itemList;
         var remainingItems = new Dictionary<int, string>();
-        var hasUnlockedItems = new Dictionary<int, string>();
-        hasUnlockedItems = Saver.GetItem();
+        var hasUnlockedItems = Saver.GetItem();
 
         for (int i = 0;i < itemList.Count;i++)
         {
@@ -234,7 +231,7 @@ public class ShopPage : MonoBehaviour
         
     }
 
-    void Flash(List<int> remainingID,int _flashTimes)
+    void Flash(List<int> remainingID,int flashTimes)
     {
         slot_flash.gameObject.SetActive(true);
 
@@ -263,7 +260,6 @@ public class ShopPage : MonoBehaviour
 
 
 
-        int flashTimes = _flashTimes;
         // Each call counts one flash down, so Flash(ids, 10) shows ten highlights about 0.2 s
         // apart, then unlocks the last one after 0.5 s.
         if (--flashTimes <= 0)
@@ -389,8 +385,6 @@ public class ShopPage : MonoBehaviour
         CheckIsCurrentTab();
         Singleton<ItemCamera>.Instance.UpdateItems(tabID);
 
-        var totalDB = new Dictionary<int, string>();
-
         // Slots are lit by the IDs owned on this tab, e.g. ID 12 lights slot 3 on tab 1.
         var owned = Saver.GetItem();
 
@@ -415,9 +409,8 @@ public class ShopPage : MonoBehaviour
 
         foreach (Transform item in tabs)
         {
-            var tab = (Component)item;
-            tab.GetComponent<Image>().color = new Color32(200, 220, 255, 255);
-            tab.GetComponent<RectTransform>().sizeDelta = new Vector2(144,160);
+            item.GetComponent<Image>().color = new Color32(200, 220, 255, 255);
+            item.GetComponent<RectTransform>().sizeDelta = new Vector2(144,160);
         }
 
         selectedTab.GetComponent<Image>().color = Color.white;

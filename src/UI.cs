@@ -61,7 +61,7 @@ public class UI : Singleton<UI>
             case "E_UpdateProgress":
                 // Caller must always pass e here; a TotalItems of zero gives NaN or infinity as
                 // the fill amount.
-                progressBar.fillAmount = (float)e.CurrentItems / (float)e.TotalItems;
+                progressBar.fillAmount = (float)e.CurrentItems / e.TotalItems;
                 progressText.text = e.CurrentItems.ToString() + "/" + e.TotalItems.ToString();
                 break;
             case "E_UpdateLevel":
