@@ -9,11 +9,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of shared/JOBS.md, started as the host starts it.
+// One test a job the game offers, started as the host starts it.
 public class JobTests : GameTest
 {
     [Fact]
-    public void Job01_Launch()
+    public void LaunchToTheStartPage()
     {
         Launch();
         Assert.Equal(18, Game.Instance.itemList.Count);
@@ -34,7 +34,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_StartLevel()
+    public void StartLevel()
     {
         Launch();
         string screen = Run("click btn_start");
@@ -48,7 +48,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_SlideAndCollect()
+    public void SlideAndCollect()
     {
         Launch();
         Run("click btn_start", "swipe right");
@@ -64,7 +64,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_ClearLevel()
+    public void ClearLevel()
     {
         Launch();
         string screen = Run("click btn_start", "swipe up", "swipe right", "swipe down");
@@ -79,7 +79,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_CollectCoinsAndTheAdEveryThirdLevel()
+    public void CollectCoinsAndTheAdEveryThirdLevel()
     {
         Save(level: 5);
         Launch();
@@ -97,7 +97,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_CollectFiveTimesAfterVideo()
+    public void CollectFiveTimesAfterVideo()
     {
         Launch();
         Run("click btn_start");
@@ -115,7 +115,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_NextLevel()
+    public void NextLevel()
     {
         Launch();
         Run("click btn_start");
@@ -130,7 +130,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_PauseAndResume()
+    public void PauseAndResume()
     {
         Launch();
         string screen = Run("click btn_start", "click btn_pause", "swipe up");
@@ -157,7 +157,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_Restart()
+    public void Restart()
     {
         Launch();
         string screen = Run("click btn_start", "swipe up", "click btn_pause", "click btn_restart");
@@ -173,7 +173,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_SoundOnOff()
+    public void SoundOnOff()
     {
         Launch();
         Run("click btn_start", "click btn_pause", "click btn_sound");
@@ -190,7 +190,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_Shop()
+    public void OpenAndCloseTheShop()
     {
         Launch();
         Run("click btn_start");
@@ -206,7 +206,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_BuyItemsUpToTheTenth()
+    public void BuyItemsUpToTheTenth()
     {
         Save(coins: 100);
         Launch();
@@ -235,7 +235,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_ShopTabs()
+    public void ShopTabs()
     {
         Launch();
         UI.Instance.OpenShop();
@@ -256,7 +256,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_FreeCoinsAfterVideo()
+    public void FreeCoinsAfterVideo()
     {
         Launch();
         UI.Instance.OpenShop();
@@ -271,7 +271,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_RateAndShare()
+    public void RateAndShare()
     {
         Launch(Language.CH);
         Run("click btn_start");
@@ -288,7 +288,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_NewbieGift()
+    public void NewbieGift()
     {
         Launch(Language.CH);
         Run("click btn_start");
@@ -311,7 +311,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_ChineseTexts()
+    public void ChineseTexts()
     {
         Launch(Language.CH);
         Localization texts = Localization.Instance;
@@ -327,7 +327,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18_AnalyticsReachTheDevice()
+    public void AnalyticsReachTheDevice()
     {
         Launch();
         Run("click btn_start");
@@ -343,7 +343,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19_SavedProgress()
+    public void SavedProgress()
     {
         Launch();
         Run("click btn_start");
@@ -368,7 +368,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_Screenshot()
+    public void Screenshot()
     {
         Launch();
         string current = Environment.CurrentDirectory;
@@ -387,7 +387,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job21_BackgroundAndBack()
+    public void BackgroundAndBack()
     {
         Launch();
         Run("background");
@@ -400,7 +400,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job22_PrivacyPolicy()
+    public void PrivacyPolicy()
     {
         Launch();
         Run("click btn_policy");
@@ -408,7 +408,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job23_GameOver()
+    public void GameOver()
     {
         Launch();
         Run("click btn_start");
@@ -420,7 +420,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job24_RetryLevel()
+    public void RetryLevel()
     {
         Launch();
         Run("click btn_start", "swipe up");
@@ -436,7 +436,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job25_UnlockInOrder()
+    public void UnlockInOrder()
     {
         Save(coins: 400);
         Launch();
@@ -455,7 +455,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job26_ComponentsTheSceneDoesNotPlace()
+    public void ComponentsTheSceneDoesNotPlace()
     {
         Launch();
         var actor = new GameObject("actor");
